@@ -106,10 +106,7 @@ Translate the following [language] paragraph into [destinationLanguage].
  ===================================
             ");
 
-            // ImprovedText's translation is written to BulletPoints, so the check below is always
-            // testing that translation, not the original bullet points. ImprovedText itself is
-            // left unchanged.
-            sttData.BulletPoints = result.TranslatedText;
+            sttData.ImprovedText = result.TranslatedText;
 
             if (!string.IsNullOrEmpty(sttData.BulletPoints))
             {

@@ -26,7 +26,7 @@ namespace WinSpeak
         public static BlobService GetBlobService()
         {
             if (_BlobService == null)
-                _BlobService = new BlobService(ConnectionString);
+                _BlobService = new BlobService(Environment.GetEnvironmentVariable("WINSPEAK_STORAGE") ?? ConnectionString);
 
             return _BlobService;
         }
