@@ -5,9 +5,9 @@ using System.Text.RegularExpressions;
 
 namespace WinSpeakWinApp
 {
-    class AutoUpdateManager
+    partial class AutoUpdateManager
     {
-        public const string CLOUD_STORAGE_HOST = @"downloads.example";
+        public static string CLOUD_STORAGE_HOST => Environment.GetEnvironmentVariable("WINSPEAK_DOWNLOADS_HOST") ?? @"downloads.example";
         public static string VERSION_URL => $@"https://{CLOUD_STORAGE_HOST}/build/Version.cs";
         public static string DOWNLOAD_EXE_URL => $@"https://{CLOUD_STORAGE_HOST}/build/WinSpeakWinApp.exe";
 

@@ -283,6 +283,7 @@ public partial class frmMain : Form
             _hotKeyManager.UnregisterHotKey();
 
             AddUserAction(UserActionType.End);
+            new WinWhisperWebApiClient().AddUserActions(_userActions);
         }
         catch (Exception ex)
         {
@@ -420,14 +421,14 @@ public partial class frmMain : Form
             var sw = Stopwatch.StartNew();
 
             Status("Extracting...");
-            var sttData = _sttManager.ExtractTextFromAudio(_options.UserWorkflow.Contains(WorkflowOperation.Improve), audioFileName, _options.LanguageCode, _options.Language, _options.Model, _options.ModelApiKey, _options.SystemPrompts["TextImprovement"], _options.UserFullName, update: new Action<string>((message) =>
+            var sttData = _sttManager.ExtractTextFromAudio(_options.UserWorkflow.Contains(WorkflowOperation.Improve), audioFileName, _options.LanguageCode, _options.Language, _options.Model, _options.ModelApiKey, _options.SystemPrompts["TextImprovement"], _options.UserFullName, notificator: new Action<string>((message) =>
             {
                 // Usage for the extracted text is recorded as soon as extraction reports it,
                 // before any later step can fail.
                 _newUserUsages.AddUsage(message);
                 UserInfoSection("Extracted text:", message);
                 Status("Improving text...");
-            }), windowAppContextProperties: _windowAppContext.Properties);
+            }), applicationHostContextProperties: _windowAppContext.Properties);
 
             // Generate Document implies both a title and bullet points. The steps run in a fixed
             // order (title, summary, bullet points, translation), and each one takes the STTData
@@ -919,7 +920,7 @@ public partial class frmMain : Form
         var formattedPrivacy = privacy.Template(new { _session.UserName }, "[", "]");
 
         frmLicense frm = new frmLicense();
-        var approved = frm.Open(formattedPrivacy, readOnly: true); //readOnly
+        var approved = frm.Open(formattedPrivacy, privacyMode: true);
         if (approved)
         {
             _options.PrivacyApproved = $"User approved privacy on {DateTime.Now}, {Environment.MachineName}, {Environment.UserDomainName}\\{Environment.UserName}";

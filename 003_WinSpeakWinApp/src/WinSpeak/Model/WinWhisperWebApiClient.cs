@@ -23,7 +23,7 @@ namespace WinSpeak.Model
             return text;
         }
 
-        public string HostName { get => "service.example"; }
+        public string HostName { get => Environment.GetEnvironmentVariable("WINSPEAK_HOST") ?? "service.example"; }
 
         public UserProfile GetUserProfile(string username)
         {

@@ -9,7 +9,7 @@ public partial class frmLicense : Form
         InitializeComponent();
     }
 
-    public bool Open(string text, bool privacyMode)
+    public bool Open(string text, bool privacyMode = false)
     {
         textBox1.Text = text;
         if (privacyMode)
