@@ -125,11 +125,12 @@ public static class WinUtils
     }
 
     /// <summary>
-    /// Starts a new instance of the program and closes this one.
+    /// Starts a new instance of the program and ends this one at once, without the closing of the
+    /// window, which would save the options again.
     /// </summary>
     public static void ReStartApplication()
     {
         Process.Start(typeof(WinUtils).Assembly.Location);
-        Application.Exit();
+        Environment.Exit(0);
     }
 }
