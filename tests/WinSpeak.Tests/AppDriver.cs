@@ -12,6 +12,7 @@ namespace WinSpeak.Tests
     /// Plays a user of the program: runs frmMain as Program.Main does, answers each dialog that
     /// opens by clicking the button named by the next answer, runs the steps one after the other
     /// once the window is initialised (a step is done when it returns true), then closes the window.
+    /// An answer "text=>button" first types the text into the dialog's first editable text field.
     /// </summary>
     public class AppDriver
     {
@@ -117,7 +118,7 @@ namespace WinSpeak.Tests
 
         void RunStep()
         {
-            if (_busy || OpenDialog != null || !Form.IsHandleCreated || Get<bool>("_initializing"))
+            if (_busy || OpenDialog != null || !Form.IsHandleCreated || (_error == null && Get<bool>("_initializing")))
                 return;
             _busy = true;
             try
@@ -142,9 +143,16 @@ namespace WinSpeak.Tests
                 .Concat(dialog.GetType().GetFields(Private).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(dialog)));
             var text = dialog.Text + ": " + string.Join(" ", texts);
             Dialogs.Add(text);
-            if (_error != null || _answers.Count == 0)
-                throw _error ?? new InvalidOperationException("Unexpected dialog: " + text);
-            var answer = _answers.Dequeue();
+            if (_answers.Count == 0)
+                _error = _error ?? new InvalidOperationException("Unexpected dialog: " + text);
+            var answer = _answers.Count > 0 ? _answers.Dequeue() : AllControls(dialog).OfType<Button>().First().Text.Replace("&", "");
+            // "text=>button": types the text into the dialog's first text field (a file name), then clicks.
+            var typed = answer.Split(new[] { "=>" }, StringSplitOptions.None);
+            if (typed.Length == 2)
+            {
+                AllControls(dialog).First(c => c is TextBox || (c as ComboBox)?.DropDownStyle == ComboBoxStyle.DropDown).Text = typed[0];
+                answer = typed[1];
+            }
             var button = AllControls(dialog).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == answer)
                 ?? throw new InvalidOperationException($"No button {answer} in: {text}");
             button.PerformClick();

@@ -13,7 +13,7 @@ namespace WinSpeak.Tests
 {
     /// <summary>
     /// What the tests share: the stand-ins' API key (stubs/Server/data/settings.json), a spoken
-    /// WAV file made with espeak-ng, a data folder of its own for each run of the program, an
+    /// WAV file made with espeak-ng (44.1 kHz, as the microphone stand-in plays it), a data folder of its own for each run of the program, an
     /// xdg-open that logs what it is asked to open, and child processes.
     /// stubs/start sets the settings that point at the stand-ins.
     /// </summary>
@@ -34,7 +34,7 @@ namespace WinSpeak.Tests
         public static string MakeSpeechWav(string text)
         {
             var wav = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".wav");
-            Run("espeak-ng", $"-s 120 -w \"{wav}\" \"{text}\"");
+            Run("sh", $"-c \"espeak-ng -s 120 --stdout '{text}' | sox -t wav - -r 44100 {wav}\"");
             return wav;
         }
 

@@ -104,11 +104,10 @@ namespace WinSpeakWinApp
 
         public void StopRecording()
         {
+            // waveIn is disposed by the RecordingStopped handler, once the capture thread has
+            // written the last buffers; disposing it here raced with that thread and threw when
+            // the second Dispose found the device already closed.
             waveIn?.StopRecording();
-
-            // 释放资源
-            waveIn?.Dispose();
-            waveIn?.Dispose();
             Recording = false;
         }
     }

@@ -97,7 +97,7 @@ public static class WinUtils
             text = text.Replace("\n", " ");
         var keys = new StringBuilder();
         foreach (var c in text)
-            keys.Append("+^%~(){}[]".IndexOf(c) >= 0 ? "{" + c + "}" : c.ToString());
+            keys.Append("+^%~(){}".IndexOf(c) >= 0 ? "{" + c + "}" : c.ToString());
         SendKeys.SendWait(keys.ToString());
     }
 
