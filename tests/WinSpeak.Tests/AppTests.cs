@@ -42,7 +42,7 @@ namespace WinSpeak.Tests
             Assert.True(File.Exists(Path.Combine(dataPath, "prompts.json")));
             Assert.True(File.Exists(Path.Combine(dataPath, "WinWhisperApp.Update.exe")));
 
-            typeof(Options).GetField("_singleton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            ForgetLoadedOptions();
             bool summarize = false, improve = false;
             var second = AppDriver.Run(new string[0], Do(d =>
             {

@@ -29,8 +29,6 @@ namespace WinSpeak.Tests
             return d => (stopwatch = stopwatch ?? Stopwatch.StartNew()).ElapsedMilliseconds >= milliseconds;
         }
 
-        static Func<AppDriver, bool> Check(Func<AppDriver, bool> condition) => condition;
-
         static string Clip = null;
         static Func<AppDriver, bool> ReadClipboard => Do(d => Clip = Clipboard.GetText());
 

@@ -45,10 +45,16 @@ namespace WinSpeak.Tests
         {
             var appData = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "winspeak-tests", Guid.NewGuid().ToString())).FullName;
             Environment.SetEnvironmentVariable("APPDATA", appData);
-            typeof(Options).GetField("_singleton", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ForgetLoadedOptions();
             File.Delete(OpenedLog);
             return AutoUpdateManager.DataPath;
         }
+
+        /// <summary>
+        /// The next start of the program reads its options from the file again, as a new process would.
+        /// </summary>
+        public static void ForgetLoadedOptions() =>
+            typeof(Options).GetField("_singleton", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
         public static string Opened => File.Exists(OpenedLog) ? File.ReadAllText(OpenedLog) : "";
 
