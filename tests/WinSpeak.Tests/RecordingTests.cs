@@ -105,16 +105,19 @@ namespace WinSpeak.Tests
         }
 
         [Fact]
-        public void TranscribeAudioFile_ProcessesTheChosenFile()
+        public void TranscribeAudioFile_ProcessesTheChosenFile_AndDebugReprocessesIt()
         {
             FreshAppData();
             string output = null;
             AppDriver.Run(new[] { "I Accept", Spoken + "=>Open" },
                 Do(d => d.Click("transcribeAudioFIleToolStripMenuItem")),
                 ReadClipboard,
+                Do(d => d.Click("reProcessPreviousRecordingToolStripMenuItem")),
+                d => d.Output.Split(new[] { "Improved Text:" }, StringSplitOptions.None).Length == 3,
                 Do(d => output = d.Output));
             Assert.Contains("Extracted text:", output);
             Assert.StartsWith(Improve, Clip);
+            Assert.Contains("Reprocessing previous recording...", output);
         }
 
         [Fact]
