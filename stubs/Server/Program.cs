@@ -50,7 +50,7 @@ app.Use(async (context, next) =>
 
 app.MapPost("/v1/chat/completions", async (HttpRequest request) =>
 {
-    var messages = JObject.Parse(await new StreamReader(request.Body).ReadToEndAsync())["messages"];
+    var messages = (await Body<JObject>(request))["messages"];
     var system = messages.Where(m => (string)m["role"] == "system").Select(m => (string)m["content"]).FirstOrDefault() ?? "";
     var user = string.Join("\n", messages.Where(m => (string)m["role"] == "user").Select(m => (string)m["content"]));
     var instruction = system.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0) ?? "";
@@ -84,7 +84,7 @@ app.MapPost("/v1/audio/transcriptions", async (HttpRequest request) =>
 
 app.MapPost("/v1/audio/speech", async (HttpRequest request) =>
 {
-    var speech = JObject.Parse(await new StreamReader(request.Body).ReadToEndAsync());
+    var speech = await Body<JObject>(request);
     var wav = Path.GetTempFileName();
     var mp3 = wav + ".mp3";
     Run("espeak-ng", "-w", wav, (string)speech["input"]);

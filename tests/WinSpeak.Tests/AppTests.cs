@@ -163,8 +163,7 @@ namespace WinSpeak.Tests
         public void DebugMenu_ClearOutput_AndQuitSavesTheStateAndSendsTheUserActions()
         {
             var dataPath = FreshAppData();
-            Func<int> endActions = () => new StreamReader(UserProfileAccess.GetBlobService().GetBlobBinaryFileContentAsync("userprofiles", "userActions.json").GetAwaiter().GetResult())
-                .ReadToEnd().Split('\n').Count(l => l.Contains("\"ActionType\":1,") && l.Contains(WinUtils.GetUserNameHashId()));
+            Func<int> endActions = () => UserActionsBlob.Split('\n').Count(l => l.Contains("\"ActionType\":1,") && l.Contains(WinUtils.GetUserNameHashId()));
             var before = endActions();
             string output = null;
             AppDriver.Run(new[] { "I Accept" },

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading.Tasks;
 using WinSpeakLib.Model;
 using Xunit;
 using static WinSpeak.STTManager;
@@ -130,13 +129,12 @@ namespace WinSpeak.Tests
         }
 
         [Fact]
-        public async Task UserProfileAccess_AddUserActions_AppendsOneLinePerCall()
+        public void UserProfileAccess_AddUserActions_AppendsOneLinePerCall()
         {
             var user = "test-" + Guid.NewGuid();
             UserProfileAccess.AddUserActions(new UserActions { new UserAction { ActionType = UserActionType.Start, Username = user } });
             UserProfileAccess.AddUserActions(new UserActions { new UserAction { ActionType = UserActionType.End, Username = user } });
-            var lines = new StreamReader(await UserProfileAccess.GetBlobService().GetBlobBinaryFileContentAsync("userprofiles", "userActions.json"))
-                .ReadToEnd().Split('\n').Where(l => l.Contains(user)).ToList();
+            var lines = TestEnvironment.UserActionsBlob.Split('\n').Where(l => l.Contains(user)).ToList();
             Assert.Equal(2, lines.Count);
             Assert.Contains("\"ActionType\":0", lines[0]);
             Assert.Contains("\"ActionType\":1", lines[1]);

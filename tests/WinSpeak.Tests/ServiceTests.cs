@@ -58,7 +58,7 @@ namespace WinSpeak.Tests
         {
             var marker = "actions-" + Guid.NewGuid();
             Assert.True(_client.AddUserActions(new UserActions { new UserAction { ActionType = UserActionType.Start, Username = marker } }));
-            Assert.Contains(marker, new StreamReader(UserProfileAccess.GetBlobService().GetBlobBinaryFileContentAsync("userprofiles", "userActions.json").GetAwaiter().GetResult()).ReadToEnd());
+            Assert.Contains(marker, TestEnvironment.UserActionsBlob);
         }
 
         [Fact]

@@ -56,6 +56,12 @@ namespace WinSpeak.Tests
         public static void ForgetLoadedOptions() =>
             typeof(Options).GetField("_singleton", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
+        /// <summary>
+        /// The blob where UserProfileAccess.AddUserActions appends a line per call.
+        /// </summary>
+        public static string UserActionsBlob =>
+            new StreamReader(UserProfileAccess.GetBlobService().GetBlobBinaryFileContentAsync("userprofiles", "userActions.json").GetAwaiter().GetResult()).ReadToEnd();
+
         public static string Opened => File.Exists(OpenedLog) ? File.ReadAllText(OpenedLog) : "";
 
         /// <summary>
