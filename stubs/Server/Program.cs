@@ -60,13 +60,20 @@ app.MapPost("/v1/chat/completions", async (HttpRequest request) =>
 
 app.MapPost("/v1/audio/transcriptions", async (HttpRequest request) =>
 {
-    var form = await request.ReadFormAsync();
-    var input = Path.GetTempFileName();
+    var upload = (await request.ReadFormAsync()).Files["file"];
+    // sox finds a WAV by its header but an mp3 only by its name, so the upload keeps its
+    // extension, and an mp3 (an ID3 tag or a frame sync first) is named so even when sent as the
+    // ".wav" copy that STTManager makes of every file.
+    var head = new byte[3];
+    await using (var stream = upload.OpenReadStream())
+        await stream.ReadAsync(head);
+    var mp3 = Encoding.ASCII.GetString(head) == "ID3" || (head[0] == 0xFF && (head[1] & 0xE0) == 0xE0);
+    var input = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + (mp3 ? ".mp3" : Path.GetExtension(upload.FileName)));
     var wav16 = input + ".16k.wav";
     try
     {
         await using (var stream = File.Create(input))
-            await form.Files["file"].CopyToAsync(stream);
+            await upload.CopyToAsync(stream);
         Run("sox", input, "-r", "16000", "-c", "1", "-b", "16", wav16);
         var text = Run("pocketsphinx_continuous", "-infile", wav16, "-logfn", "/dev/null");
         return Json(new { text = string.Join(" ", text.Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)) });
