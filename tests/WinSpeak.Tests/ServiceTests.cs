@@ -83,6 +83,13 @@ namespace WinSpeak.Tests
             page = _http.GetStringAsync(url).GetAwaiter().GetResult();
             Assert.Contains("Only text", page);
             Assert.Contains("src=\"\"", page);
+
+            info = new PublishedInfo { Title = "Locked", Text = "Locked text", HtmlFileName = $"WinSpeak.{Guid.NewGuid()}.html", HtmlPasswordFileName = $"WinSpeak.pw.{Guid.NewGuid()}.html", Password = "page secret" };
+            (published, url) = _client.PublishAudio(null, info, true);
+            Assert.True(published);
+            page = _http.GetStringAsync(url).GetAwaiter().GetResult();
+            Assert.Contains("'page secret'", page);
+            Assert.Contains("Locked text", _http.GetStringAsync(page.Split('\'').Single(s => s.StartsWith("https://"))).GetAwaiter().GetResult());
         }
 
         [Fact]

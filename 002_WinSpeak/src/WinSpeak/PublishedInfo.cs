@@ -23,6 +23,10 @@ namespace WinSpeak
         public string HtmlFileName { get; set; }
         public string HtmlPasswordFileName { get; set; }
         public string Mp3FileName { get; set; }
+        /// <summary>
+        /// The password that the password page asks for, in password mode.
+        /// </summary>
+        public string Password { get; set; }
 
 
         /// <summary>

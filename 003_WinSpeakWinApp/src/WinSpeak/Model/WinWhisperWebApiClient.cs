@@ -127,14 +127,14 @@ namespace WinSpeak.Model
                         var parameters2 = new Dictionary<string, string>
                         {
                             { "HTML_PAGE_URL", htmlFile },
-                            { "PASSWORD", "tutu" }
+                            { "PASSWORD", publishedInfo.Password }
                         };
 
                         var content2 = new TemplateManager("AskPassword").
                             CreateInstanceContent(parameters2, publishedInfo.HtmlPasswordFileName);
                         var (success3, htmlFile2) = this.PublishFile(userProfile, content2);
 
-                        return (true, htmlFile2);
+                        return (success3, htmlFile2);
                     }
                 }
                 else
