@@ -11,7 +11,7 @@ namespace WinSpeak.Tests
     /// <summary>
     /// Plays a user of the program: runs frmMain as Program.Main does, answers each dialog that
     /// opens by clicking the button named by the next answer, runs the steps one after the other
-    /// once the window is initialised (a step is done when it returns true), then closes the window.
+    /// once the window's initialisation has run (a step is done when it returns true), then closes the window.
     /// An answer "text=>button" first types the text into the dialog's first editable text field.
     /// </summary>
     public class AppDriver
@@ -19,7 +19,7 @@ namespace WinSpeak.Tests
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
         readonly Queue<string> _answers;
         readonly Queue<Func<AppDriver, bool>> _steps;
-        bool _busy;
+        bool _busy, _initialized;
         Exception _error;
 
         public frmMain Form { get; private set; }
@@ -89,6 +89,7 @@ namespace WinSpeak.Tests
             answerTimer.Start();
             stepTimer.Start();
             Form = new frmMain();
+            Get<System.Windows.Forms.Timer>("tmrInitializeApp").Tick += (s, e) => _initialized = true;
             Application.Run(Form);
             answerTimer.Dispose();
             stepTimer.Dispose();
@@ -118,7 +119,7 @@ namespace WinSpeak.Tests
 
         void RunStep()
         {
-            if (_busy || OpenDialog != null || !Form.IsHandleCreated || (_error == null && Get<bool>("_initializing")))
+            if (_busy || OpenDialog != null || !Form.IsHandleCreated || (_error == null && !_initialized))
                 return;
             _busy = true;
             try

@@ -31,6 +31,7 @@ namespace WinSpeak.Tests
             {
                 output = d.Output;
                 d.Get<CheckBox>("chkSummerize").Checked = true;
+                d.Get<CheckBox>("chkImprove").Checked = false;
             }));
             Assert.Contains("WinSpeak 1.0.0.0 - License Agreement", first.Dialogs.Single());
             Assert.Contains("User approved license", (string)SavedOptions(dataPath)["LicenseApproved"]);
@@ -43,7 +44,7 @@ namespace WinSpeak.Tests
             Assert.True(File.Exists(Path.Combine(dataPath, "WinWhisperApp.Update.exe")));
 
             ForgetLoadedOptions();
-            bool summarize = false, improve = false;
+            bool summarize = false, improve = true;
             var second = AppDriver.Run(new string[0], Do(d =>
             {
                 summarize = d.Get<CheckBox>("chkSummerize").Checked;
@@ -51,7 +52,22 @@ namespace WinSpeak.Tests
             }));
             Assert.Empty(second.Dialogs);
             Assert.True(summarize);
-            Assert.True(improve);
+            Assert.False(improve);
+
+            // The service unreachable: the start fails before the checkboxes are restored, and
+            // closing keeps the saved ones.
+            ForgetLoadedOptions();
+            var host = Environment.GetEnvironmentVariable("WINSPEAK_HOST");
+            Environment.SetEnvironmentVariable("WINSPEAK_HOST", "localhost:1");
+            try
+            {
+                Assert.Contains("Error initializing application", AppDriver.Run(new[] { "OK", "OK" }).Dialogs[0]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WINSPEAK_HOST", host);
+            }
+            Assert.Equal(WorkflowOperation.Summarize, File.ReadAllText(Path.Combine(dataPath, "options.json")).FromJson<Options>().UserWorkflow.Single());
         }
 
         [Fact]

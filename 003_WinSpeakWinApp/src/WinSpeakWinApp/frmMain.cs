@@ -274,7 +274,7 @@ public partial class frmMain : Form
             //Cleanup old files
             AudioManager.CleanUpAuioFileInTempFolder();
 
-            SaveCheckBoxesStateInOptions();
+            CheckBoxesStateChangedByUserSave();
 
             _options.WinLeft = Left;
             _options.WinTop = Top;
@@ -776,8 +776,8 @@ public partial class frmMain : Form
 
     private void CheckBoxesStateChangedByUserSave()
     {
-        // Skipped while InitializeApp restores the checkboxes, because saving then would rebuild
-        // UserWorkflow from a half-restored set of boxes.
+        // Skipped until InitializeApp has restored the checkboxes, also on closing after it
+        // failed, because saving then would rebuild UserWorkflow from boxes not yet restored.
         if (_initializing) return;
 
         SaveCheckBoxesStateInOptions();

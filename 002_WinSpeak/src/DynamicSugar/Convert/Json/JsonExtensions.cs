@@ -6,6 +6,11 @@ namespace DynamicSugar.Convert.Json
     {
         public static string ToJson(this object o) => JsonConvert.SerializeObject(o, Formatting.Indented);
 
-        public static T FromJson<T>(this string json) => JsonConvert.DeserializeObject<T>(json);
+        /// <summary>
+        /// A list or dictionary in the JSON replaces the one the object starts with, rather than
+        /// being added to it.
+        /// </summary>
+        public static T FromJson<T>(this string json) =>
+            JsonConvert.DeserializeObject<T>(json, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace });
     }
 }
