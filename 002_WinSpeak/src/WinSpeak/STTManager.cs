@@ -54,9 +54,9 @@ namespace WinSpeak
                     if (!string.IsNullOrEmpty(BulletPoints))
                     {
                         // The Replace here acts on the whole builder, not on the appended string,
-                        // so it turns any "\n\r\n" left by the inserted newlines into a single
-                        // CRLF.
-                        str.AppendLine(BulletPoints.Replace("*", System.Environment.NewLine + "*")).Replace("\n\r\n", "\r\n");
+                        // so it turns any "\r\n\r\n" or "\n\r\n" left by the inserted newlines
+                        // into a single CRLF.
+                        str.AppendLine(BulletPoints.Replace("*", System.Environment.NewLine + "*")).Replace("\r\n\r\n", "\r\n").Replace("\n\r\n", "\r\n");
                         str.AppendLine();
                     }
 
