@@ -64,7 +64,7 @@ namespace WinSpeak.Tests
         [Fact]
         public void PublishAudio_WithAndWithoutAnMp3_ServesTheFilledPage()
         {
-            var mp3 = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mp3");
+            var mp3 = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + " a&b #1 é.mp3");
             File.WriteAllBytes(mp3, new byte[] { 0xFF, 0xFB, 0x90, 0x00 });
             var info = new PublishedInfo { Title = "My title", Text = "My text", HtmlFileName = $"WinSpeak.{Guid.NewGuid()}.html", Mp3FileName = mp3 };
             var (published, url) = _client.PublishAudio(null, info, false);

@@ -52,12 +52,11 @@ namespace WinSpeak
             }
         }
         /// <summary>
-        /// Delete-then-upload, not an overwrite: if the upload fails, the profile is gone.
+        /// The upload overwrites the stored profile, so a failed upload leaves the old one.
         /// ModifiedDate is stamped on the object the caller passed in.
         /// </summary>
         public static void Update(string userName, UserProfile userProfile)
         {
-            Delete(userName);
             userProfile.ModifiedDate = DateTime.UtcNow;
             string fileName = GetUserFileName(userName);
             string str = JsonConvert.SerializeObject(userProfile);
@@ -92,13 +91,12 @@ namespace WinSpeak
             {
                 var str = GetBlobService().GetBlobTextFileContentAsync(ContainerName, fileName).GetAwaiter().GetResult();
                 var userProfile = JsonConvert.DeserializeObject<UserProfile>(str);
-                // The totals are derived from Usages on each read. A null Usages throws. The casts
-                // to int wrap around for totals above 2^31-1 bytes.
+                // The totals are derived from Usages on each read. A null Usages throws.
                 userProfile.MonthlySummaries = userProfile.Usages.GetMonthlySummaries(userProfile.Usages);
-                userProfile.GrandTotalBytes = (int)userProfile.Usages.GetGrandTotalBytes(userProfile.Usages);
-                userProfile.TotalTodayBytes = (int)userProfile.Usages.GetTotalBytesToday(userProfile.Usages);
-                userProfile.TotalThisMonthBytes = (int)userProfile.Usages.GetTotalBytesThisMonth(userProfile.Usages);
-                userProfile.TotalThisYearBytes = (int)userProfile.Usages.GetTotalBytesThisYear(userProfile.Usages);
+                userProfile.GrandTotalBytes = userProfile.Usages.GetGrandTotalBytes(userProfile.Usages);
+                userProfile.TotalTodayBytes = userProfile.Usages.GetTotalBytesToday(userProfile.Usages);
+                userProfile.TotalThisMonthBytes = userProfile.Usages.GetTotalBytesThisMonth(userProfile.Usages);
+                userProfile.TotalThisYearBytes = userProfile.Usages.GetTotalBytesThisYear(userProfile.Usages);
                 return userProfile;
             }
             else
@@ -120,7 +118,7 @@ namespace WinSpeak
                 // The SAS URI is built but not returned. The link points to the host's endpoint,
                 // which serves the blob by name.
                 var uri = GetBlobService().GetServiceSasUriForBlob(PublishedContainerName, fileName);
-                string publishedFileUrl = $"https://{host}/Administration/publishFile?fileName=" + fileName;
+                string publishedFileUrl = $"https://{host}/Administration/publishFile?fileName=" + Uri.EscapeDataString(fileName);
                 return publishedFileUrl;
             }
         }
@@ -135,7 +133,7 @@ namespace WinSpeak
                 GetBlobService().UploadBlobStreamAsync(PublishedContainerName, publishedInfo.HtmlFileName, ms).GetAwaiter().GetResult();
 
                 var uri = GetBlobService().GetServiceSasUriForBlob(PublishedContainerName, publishedInfo.HtmlFileName);
-                string publishedFileUrl = $"https://{host}/Administration/publish?fileName=" + publishedInfo.HtmlFileName;
+                string publishedFileUrl = $"https://{host}/Administration/publish?fileName=" + Uri.EscapeDataString(publishedInfo.HtmlFileName);
                 return publishedFileUrl;
             }
         }

@@ -12,7 +12,7 @@ namespace WinSpeakLib.Model
         /// <summary>
         /// True when this month's total is past the monthly quota.
         /// </summary>
-        public bool ConvertToManyCharactersForTheMonthlyQuota(int totalThisMonthBytes)
+        public bool ConvertToManyCharactersForTheMonthlyQuota(long totalThisMonthBytes)
         {
             return totalThisMonthBytes > MaxCharactersPerMonth;
         }

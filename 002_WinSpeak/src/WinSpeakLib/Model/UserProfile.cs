@@ -16,10 +16,10 @@ namespace WinSpeakLib.Model
         /// Bytes used per month, keyed "yyyy-MM".
         /// </summary>
         public Dictionary<string, long> MonthlySummaries { get; set; }
-        public int GrandTotalBytes { get; set; }
-        public int TotalTodayBytes { get; set; }
-        public int TotalThisMonthBytes { get; set; }
-        public int TotalThisYearBytes { get; set; }
+        public long GrandTotalBytes { get; set; }
+        public long TotalTodayBytes { get; set; }
+        public long TotalThisMonthBytes { get; set; }
+        public long TotalThisYearBytes { get; set; }
 
         public string GetTotalInfo(int maxCharactersPerMonth)
         {
