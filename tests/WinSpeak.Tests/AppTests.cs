@@ -168,7 +168,22 @@ namespace WinSpeak.Tests
                 File.Copy(dll, Path.Combine(folder, Path.GetFileName(dll)));
             var target = Path.Combine(folder, "WinSpeakWinApp.exe");
             File.WriteAllText(target, "old build");
-            var (exitCode, output) = Run("mono", $"\"{Path.Combine(Bin, "WinWhisperApp.Update.exe")}\" \"{target}\"", "\n");
+            var updater = $"\"{Path.Combine(Bin, "WinWhisperApp.Update.exe")}\" \"{target}\"";
+
+            // A failed download leaves the old build in place.
+            var downloadsHost = Environment.GetEnvironmentVariable("WINSPEAK_DOWNLOADS_HOST");
+            Environment.SetEnvironmentVariable("WINSPEAK_DOWNLOADS_HOST", downloadsHost + "/missing");
+            try
+            {
+                Assert.Equal(1, Run("mono", updater, "\n").exitCode);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WINSPEAK_DOWNLOADS_HOST", downloadsHost);
+            }
+            Assert.Equal("old build", File.ReadAllText(target));
+
+            var (exitCode, output) = Run("mono", updater, "\n");
             Assert.Equal(0, exitCode);
             Assert.Contains("WinSpeak was updated", output);
             Assert.Equal(File.ReadAllBytes(Environment.GetEnvironmentVariable("WINSPEAK_BUILD_EXE")), File.ReadAllBytes(target));

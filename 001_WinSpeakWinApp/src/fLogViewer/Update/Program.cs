@@ -51,11 +51,13 @@ namespace fLogViewer.Update
                     Writeline(ConsoleColor.Gray, "Location:" + location);
                     Writeline(ConsoleColor.Gray, "Waiting...");
                     Thread.Sleep(2000);
-                    if (File.Exists(location)) { File.Delete(location); }
 
                     Writeline(ConsoleColor.Gray, "Downloading...");
                     WebClient webClient = new WebClient();
-                    webClient.DownloadFile(WinSpeakWinApp.AutoUpdateManager.DOWNLOAD_EXE_URL, location);
+                    // Downloaded beside the program first, so a failed download leaves it in place.
+                    webClient.DownloadFile(WinSpeakWinApp.AutoUpdateManager.DOWNLOAD_EXE_URL, location + ".download");
+                    if (File.Exists(location)) { File.Delete(location); }
+                    File.Move(location + ".download", location);
 
                     Writeline(ConsoleColor.Green, $"WinSpeak was updated with the last version. Hit Enter to continue.");
                     Console.ReadLine();
