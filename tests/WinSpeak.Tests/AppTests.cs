@@ -57,16 +57,8 @@ namespace WinSpeak.Tests
             // The service unreachable: the start fails before the checkboxes are restored, and
             // closing keeps the saved ones.
             ForgetLoadedOptions();
-            var host = Environment.GetEnvironmentVariable("WINSPEAK_HOST");
-            Environment.SetEnvironmentVariable("WINSPEAK_HOST", "localhost:1");
-            try
-            {
-                Assert.Contains("Error initializing application", AppDriver.Run(new[] { "OK", "OK" }).Dialogs[0]);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("WINSPEAK_HOST", host);
-            }
+            WithVariable("WINSPEAK_HOST", "localhost:1", () =>
+                Assert.Contains("Error initializing application", AppDriver.Run(new[] { "OK", "OK" }).Dialogs[0]));
             Assert.Equal(WorkflowOperation.Summarize, File.ReadAllText(Path.Combine(dataPath, "options.json")).FromJson<Options>().UserWorkflow.Single());
         }
 
@@ -141,20 +133,12 @@ namespace WinSpeak.Tests
             var versionFile = $"version.{Guid.NewGuid()}";
             UserProfileAccess.PublishAsText("tests", new PublishedInfo { HtmlFileName = versionFile, Text = "[assembly: AssemblyFileVersion(\"9.9.9.9\")]" }, "");
             var updaterArguments = Path.Combine(dataPath, "updater.args");
-            var downloadsHost = Environment.GetEnvironmentVariable("WINSPEAK_DOWNLOADS_HOST");
-            try
-            {
+            WithVariable("WINSPEAK_DOWNLOADS_HOST", $"{Environment.GetEnvironmentVariable("WINSPEAK_HOST")}/Administration/publish?fileName={versionFile}&", () =>
                 driver = AppDriver.Run(new[] { "Yes" },
                     Do(d => File.WriteAllText(Path.Combine(dataPath, "WinWhisperApp.Update.exe"), $"#!/bin/sh\necho \"$1\" > {updaterArguments}\n")),
                     Do(d => Run("chmod", "+x " + Path.Combine(dataPath, "WinWhisperApp.Update.exe"))),
-                    Do(d => Environment.SetEnvironmentVariable("WINSPEAK_DOWNLOADS_HOST", $"{Environment.GetEnvironmentVariable("WINSPEAK_HOST")}/Administration/publish?fileName={versionFile}&")),
                     Do(d => d.Click("checkForUpdateToolStripMenuItem")),
-                    d => false);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("WINSPEAK_DOWNLOADS_HOST", downloadsHost);
-            }
+                    d => false));
             Assert.Contains("A new version 9.9.9.9 is available.", driver.Dialogs.Single());
             Assert.Equal(Path.Combine(Bin, "WinSpeakWinApp.exe") + "\n", File.ReadAllText(updaterArguments));
         }
@@ -171,16 +155,8 @@ namespace WinSpeak.Tests
             var updater = $"\"{Path.Combine(Bin, "WinWhisperApp.Update.exe")}\" \"{target}\"";
 
             // A failed download leaves the old build in place.
-            var downloadsHost = Environment.GetEnvironmentVariable("WINSPEAK_DOWNLOADS_HOST");
-            Environment.SetEnvironmentVariable("WINSPEAK_DOWNLOADS_HOST", downloadsHost + "/missing");
-            try
-            {
-                Assert.Equal(1, Run("mono", updater, "\n").exitCode);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("WINSPEAK_DOWNLOADS_HOST", downloadsHost);
-            }
+            WithVariable("WINSPEAK_DOWNLOADS_HOST", Environment.GetEnvironmentVariable("WINSPEAK_DOWNLOADS_HOST") + "/missing", () =>
+                Assert.Equal(1, Run("mono", updater, "\n").exitCode));
             Assert.Equal("old build", File.ReadAllText(target));
 
             var (exitCode, output) = Run("mono", updater, "\n");

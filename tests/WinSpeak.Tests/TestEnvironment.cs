@@ -62,6 +62,23 @@ namespace WinSpeak.Tests
         public static string UserActionsBlob =>
             new StreamReader(UserProfileAccess.GetBlobService().GetBlobBinaryFileContentAsync("userprofiles", "userActions.json").GetAwaiter().GetResult()).ReadToEnd();
 
+        /// <summary>
+        /// Runs the action with the environment variable set to the value, then sets it back.
+        /// </summary>
+        public static void WithVariable(string name, string value, Action action)
+        {
+            var old = Environment.GetEnvironmentVariable(name);
+            Environment.SetEnvironmentVariable(name, value);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(name, old);
+            }
+        }
+
         public static string Opened => File.Exists(OpenedLog) ? File.ReadAllText(OpenedLog) : "";
 
         /// <summary>
