@@ -19,7 +19,7 @@ builder.Services.Configure<Microsoft.AspNetCore.Server.Kestrel.Core.KestrelServe
 var app = builder.Build();
 var data = Path.Combine(app.Environment.ContentRootPath, "data");
 string exePath = Environment.GetEnvironmentVariable("WINSPEAK_BUILD_EXE")
-    ?? Path.GetFullPath(Path.Combine(app.Environment.ContentRootPath, "../../003_WinSpeakWinApp/src/WinSpeakWinApp/bin/Debug/net48/WinSpeakWinApp.exe"));
+    ?? Path.GetFullPath(Path.Combine(app.Environment.ContentRootPath, "../../WinSpeakWinApp/src/WinSpeakWinApp/bin/Debug/net48/WinSpeakWinApp.exe"));
 GlobalSettings Settings() => JsonConvert.DeserializeObject<GlobalSettings>(File.ReadAllText(Path.Combine(data, "settings.json")));
 async Task<T> Body<T>(HttpRequest request) => JsonConvert.DeserializeObject<T>(await new StreamReader(request.Body).ReadToEndAsync());
 IResult Json(object o) => Results.Content(JsonConvert.SerializeObject(o), "application/json");
