@@ -8,10 +8,10 @@ namespace WinSpeak;
 public class KeyManager {
 
 	// マーキング用
-	static string b8_8_mrkr => "ok ";
+	static string Marker => "ok ";
 
 	// 乱数を返す
-	public static int GRND16() => new Random().Next(1, 16);
+	public static int RandomLoopCount() => new Random().Next(1, 16);
 
 
 	// Base64エンコード
@@ -19,8 +19,8 @@ public class KeyManager {
 
 	// Base64エンコード
 	public static string EncodeStringToBase64X(string s, int minLoop=0) {
-		var loopCount = GRND16() + minLoop;
-		var r = b8_8_mrkr + s;
+		var loopCount = RandomLoopCount() + minLoop;
+		var r = Marker + s;
 		for(int i = 0; i < loopCount; i++) {
 			r = StringToBase64(r);
 		}
@@ -37,8 +37,8 @@ public class KeyManager {
 		var r = s;
 		for(int i = 0; i < 256; i++) {
 			r = Base64ToString(r);
-			if(r.StartsWith(b8_8_mrkr)) {
-				return r.Substring(b8_8_mrkr.Length);
+			if(r.StartsWith(Marker)) {
+				return r.Substring(Marker.Length);
 			}
 		}
 		throw new Exception("Decoding failed: Marker not found.");

@@ -211,30 +211,30 @@ Translate the following [language] paragraph into [destinationLanguage].
 
             foreach (var line in lines)
             {
-                var l = line.TrimStart();
-                if (l.StartsWith("#if("))
+                var trimmedLine = line.TrimStart();
+                if (trimmedLine.StartsWith("#if("))
                 {
-                    string params0 = l.Substring(4).Trim();
-                    int ind = params0.IndexOf(')');
-                    string name = params0.Substring(0, ind).Trim();
+                    string directive = trimmedLine.Substring(4).Trim();
+                    int closeIndex = directive.IndexOf(')');
+                    string name = directive.Substring(0, closeIndex).Trim();
                     if (name.Contains('='))
                     {
-                        var nameVal = name.Split('=');
-                        name = nameVal[0].Trim();
-                        string value = nameVal[1].Trim();
+                        var nameAndValue = name.Split('=');
+                        name = nameAndValue[0].Trim();
+                        string value = nameAndValue[1].Trim();
                         if (properties.ContainsKey(name) && properties[name] == value)
                         {
                             // Only the text after ')' is kept, without its leading whitespace or
                             // the directive. For example, "#if(x) Hi" yields " Hi".
-                            var l0 = params0.Substring(ind + 1);
-                            procLines.Add(l0);
+                            var keptText = directive.Substring(closeIndex + 1);
+                            procLines.Add(keptText);
                         }
                     }
                     else
                     {
-                        var l0 = params0.Substring(ind + 1);
+                        var keptText = directive.Substring(closeIndex + 1);
                         if (properties.ContainsKey(name) && !string.IsNullOrEmpty(properties[name]))
-                            procLines.Add(l0);
+                            procLines.Add(keptText);
                     }
                 }
                 else
