@@ -21,7 +21,7 @@ namespace WinSpeakWinApp
 
         }
 
-        public string DownloadTextAsync(string url)
+        public string DownloadText(string url)
         {
             try
             {
@@ -40,7 +40,7 @@ namespace WinSpeakWinApp
 
         public string GetLastFLogViewerVersion()
         {
-            var strVersion = DownloadTextAsync(VERSION_URL);
+            var strVersion = DownloadText(VERSION_URL);
             if (strVersion == null) return null;
             Regex regex = new Regex("AssemblyFileVersion\\(\"?(.*)\"\\)");
             var match = regex.Match(strVersion);

@@ -9,7 +9,7 @@ namespace WinSpeakWinApp;
 /// </summary>
 public class HotKeyManager
 {
-    private const int HotKeyId = 1;
+    public const int HotKeyId = 1;
     private const uint MOD_ALT = 0x0001;
     private const uint MOD_CONTROL = 0x0002;
     private IntPtr _handle;

@@ -29,7 +29,7 @@ namespace WinSpeakWinApp;
 /// </summary>
 public partial class frmMain : Form
 {
-    private const string Status1 = "Starting";
+    private const string StartingStatus = "Starting";
     private HotKeyManager _hotKeyManager;
     private UserActions _userActions = new UserActions();
     private AudioManager _audioManager = new AudioManager();
@@ -107,7 +107,7 @@ public partial class frmMain : Form
             Text = $"{WinUtils.AssemblyProduct} - {WinUtils.AssemblyVersion}";
 
             WinUtils.DoEvents();
-            Status(Status1);
+            Status(StartingStatus);
 
             ShowLicenseIfNeeded();
 
@@ -304,7 +304,7 @@ public partial class frmMain : Form
             // key starts a recording when none is in progress and stops it otherwise.
             if (m.Msg == 0x0312) // WM_HOTKEY
             {
-                if (((IntPtr)m.WParam).ToInt32() == 1)
+                if (m.WParam.ToInt32() == HotKeyManager.HotKeyId)
                 {
                     if (_recordingInProgress)
                         tmrStopRecording.Enabled = true;
@@ -412,8 +412,7 @@ public partial class frmMain : Form
         {
             // The quota is checked against the profile from the last SaveUsage reload. Usage from
             // this run is counted only once the run completes.
-            var authorizedToRecord = CheckForAuthorizationToRecord();
-            if (!authorizedToRecord)
+            if (!CheckForAuthorizationToRecord())
                 return; //Not authorized
 
             using var cWaitCursor = new CWaitCursor(this);
@@ -421,14 +420,14 @@ public partial class frmMain : Form
             var sw = Stopwatch.StartNew();
 
             Status("Extracting...");
-            var sttData = _sttManager.ExtractTextFromAudio(_options.UserWorkflow.Contains(WorkflowOperation.Improve), audioFileName, _options.LanguageCode, _options.Language, _options.Model, _options.ModelApiKey, _options.SystemPrompts["TextImprovement"], _options.UserFullName, notificator: new Action<string>((message) =>
+            var sttData = _sttManager.ExtractTextFromAudio(_options.UserWorkflow.Contains(WorkflowOperation.Improve), audioFileName, _options.LanguageCode, _options.Language, _options.Model, _options.ModelApiKey, _options.SystemPrompts["TextImprovement"], _options.UserFullName, notificator: message =>
             {
                 // Usage for the extracted text is recorded as soon as extraction reports it,
                 // before any later step can fail.
                 _newUserUsages.AddUsage(message);
                 UserInfoSection("Extracted text:", message);
                 Status("Improving text...");
-            }), applicationHostContextProperties: _windowAppContext.Properties);
+            }, applicationHostContextProperties: _windowAppContext.Properties);
 
             // Generate Document implies both a title and bullet points. The steps run in a fixed
             // order (title, summary, bullet points, translation), and each one takes the STTData
@@ -480,11 +479,11 @@ public partial class frmMain : Form
             // Only one page is published; when both boxes are checked, the audio version wins.
             if (_options.UserWorkflow.Contains(WorkflowOperation.PublishAsAudio))
             {
-                PublishAsAudioToTheCloud(sttData, true);
+                PublishToTheCloud(sttData, true);
             }
             else if (_options.UserWorkflow.Contains(WorkflowOperation.PublishAsText))
             {
-                PublishAsAudioToTheCloud(sttData, false);
+                PublishToTheCloud(sttData, false);
             }
 
             Status("");
@@ -513,17 +512,17 @@ public partial class frmMain : Form
         }
     }
 
-    public void UserInfoSection(string m1, string m2)
+    public void UserInfoSection(string title, string text)
     {
         UserInfo(""); //newLine  
-        UserInfo(m1, bold: true, fontSize: 2, color: Color.Blue);
-        UserInfo(m2); //Improved text (include \r\n)
+        UserInfo(title, bold: true, fontSize: 2, color: Color.Blue);
+        UserInfo(text); //Improved text (include \r\n)
     }
 
-    public void UserInfoLightMessage(string m1)
+    public void UserInfoLightMessage(string message)
     {
         UserInfo(""); //newLine  
-        UserInfo(m1, italic: true, color: Color.Gray);
+        UserInfo(message, italic: true, color: Color.Gray);
     }
 
     /// <summary>
@@ -808,7 +807,7 @@ public partial class frmMain : Form
     /// </summary>
     /// <param name="sttData"></param>
     /// <param name="addAudio"></param>
-    private void PublishAsAudioToTheCloud(STTManager.STTData sttData, bool addAudio)
+    private void PublishToTheCloud(STTManager.STTData sttData, bool addAudio)
     {
         // Declared outside the try so the finally block can delete it.
         var mp3File = "";

@@ -104,42 +104,42 @@ namespace WinSpeak.Model
 
         public (bool success, string url) PublishAudio(UserProfile userProfile, PublishedInfo publishedInfo, bool passwordMode)
         {
-            var (success1, mp3File) = this.PublishFile(userProfile, publishedInfo.Mp3FileName);
+            var (mp3Published, mp3Url) = this.PublishFile(userProfile, publishedInfo.Mp3FileName);
 
-            if (success1)
+            if (mp3Published)
             {
                 var parameters = new Dictionary<string, string>
                 {
                     { "TITLE", publishedInfo.Title },
                     { "TEXT", publishedInfo.Text },
-                    { "MP3_URL", mp3File },
+                    { "MP3_URL", mp3Url },
                     { "USER_NAME", WinUtils.GetUserNameHashId() }
                 };
 
-                var content = new TemplateManager("Published").
+                var htmlFile = new TemplateManager("Published").
                     CreateInstanceContent(parameters, publishedInfo.HtmlFileName);
-                var (success2, htmlFile) = this.PublishFile(userProfile, content);
+                var (htmlPublished, htmlUrl) = this.PublishFile(userProfile, htmlFile);
 
                 if (passwordMode)
                 {
-                    if (success2)
+                    if (htmlPublished)
                     {
-                        var parameters2 = new Dictionary<string, string>
+                        var passwordParameters = new Dictionary<string, string>
                         {
-                            { "HTML_PAGE_URL", htmlFile },
+                            { "HTML_PAGE_URL", htmlUrl },
                             { "PASSWORD", publishedInfo.Password }
                         };
 
-                        var content2 = new TemplateManager("AskPassword").
-                            CreateInstanceContent(parameters2, publishedInfo.HtmlPasswordFileName);
-                        var (success3, htmlFile2) = this.PublishFile(userProfile, content2);
+                        var passwordHtmlFile = new TemplateManager("AskPassword").
+                            CreateInstanceContent(passwordParameters, publishedInfo.HtmlPasswordFileName);
+                        var (passwordHtmlPublished, passwordHtmlUrl) = this.PublishFile(userProfile, passwordHtmlFile);
 
-                        return (success3, htmlFile2);
+                        return (passwordHtmlPublished, passwordHtmlUrl);
                     }
                 }
                 else
-                    if (success2)
-                    return (success2, htmlFile);
+                    if (htmlPublished)
+                    return (htmlPublished, htmlUrl);
             }
             
             return (false, null);
@@ -272,9 +272,8 @@ namespace WinSpeak.Model
                 };
 
                 var url = Trace($"https://{HostName}/Administration/session");
-                var response = _httpClient.PostAsync(url, new StringContent(JsonConvert.SerializeObject(requestBody), System.Text.Encoding.UTF8, "application/json"))
+                var jsonString = _httpClient.PostAsync(url, new StringContent(JsonConvert.SerializeObject(requestBody), System.Text.Encoding.UTF8, "application/json"))
                     .GetAwaiter().GetResult().Content.ReadAsStringAsync().GetAwaiter().GetResult();
-                var jsonString = response;
 
                 return JsonConvert.DeserializeObject<Session>(Trace(jsonString));
             }
