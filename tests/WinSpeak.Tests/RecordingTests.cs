@@ -70,7 +70,7 @@ namespace WinSpeak.Tests
             {
                 Action<AppDriver> hotkey = d =>
                 {
-                    var message = Message.Create(d.Form.Handle, 0x0312, (IntPtr)1, IntPtr.Zero);
+                    var message = Message.Create(d.Form.Handle, 0x0312, (IntPtr)HotKeyManager.HotKeyId, IntPtr.Zero);
                     typeof(frmMain).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(d.Form, new object[] { message });
                 };
                 var output = Record(hotkey, hotkey);
