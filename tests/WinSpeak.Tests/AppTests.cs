@@ -1,9 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using DynamicSugar.Convert.Json;
 using Newtonsoft.Json.Linq;
 using WinSpeakCore.Common;
 using WinSpeakLib.Model;
@@ -59,7 +59,7 @@ namespace WinSpeak.Tests
             ForgetLoadedOptions();
             WithVariable("WINSPEAK_HOST", "localhost:1", () =>
                 Assert.Contains("Error initializing application", AppDriver.Run(new[] { "OK", "OK" }).Dialogs[0]));
-            Assert.Equal(WorkflowOperation.Summarize, File.ReadAllText(Path.Combine(dataPath, "options.json")).FromJson<Options>().UserWorkflow.Single());
+            Assert.Equal(WorkflowOperation.Summarize, SavedOptions(dataPath)["UserWorkflow"].ToObject<List<WorkflowOperation>>().Single());
         }
 
         [Fact]
@@ -185,7 +185,7 @@ namespace WinSpeak.Tests
             Assert.Contains("Last audio file: ", output);
             Assert.Contains("AliceCarInsurance.long.wav", output);
             Assert.Equal(123, (int)SavedOptions(dataPath)["WinLeft"]);
-            Assert.Contains(WorkflowOperation.Translate, File.ReadAllText(Path.Combine(dataPath, "options.json")).FromJson<Options>().UserWorkflow);
+            Assert.Contains(WorkflowOperation.Translate, SavedOptions(dataPath)["UserWorkflow"].ToObject<List<WorkflowOperation>>());
             Assert.Equal(before + 1, endActions());
         }
     }
